@@ -88,7 +88,7 @@ namespace jalleNor.Pages
             builder.AddAttribute(5, "onRowClick", EventCallback.Factory.Create<sRowEventArg>(this, onSearchRowClick));
             builder.AddAttribute(6, "OrderColumns", "2:asc");
             // The search grid has its own paging object, separate from the record pager above.
-            builder.AddAttribute(7, "Paging", new DGPaging() { Enabled = true, PageSize = 0 });
+            builder.AddAttribute(7, "GridPaging", new DGPaging() { Enabled = true, PageSize = 0 });
             builder.CloseComponent();
         }
         private void BuildFields(RenderTreeBuilder builder)

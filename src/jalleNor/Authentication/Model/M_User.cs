@@ -7,7 +7,7 @@ namespace jalleNor.Authentication.Model
     /// <summary>
     /// User record; properties marked IsSave are the ones written back, while the Key ID is not.
     /// </summary>
-    public class M_User
+    public class M_USER
     {
         [Key]
         public short ID { get; set; }

@@ -26,3 +26,6 @@ namespace __Blazor.jalleNor.Pages.CurrencyMst
         }
     }
 }
+
+// The framework no longer holds this namespace, which the using above names.
+namespace Microsoft.AspNetCore.Components.Lifetime { }
