@@ -54,7 +54,7 @@ namespace YourApp.Endpoints
                 await uploadedFile.CopyToAsync(stream);
 
                 return Results.Ok(new { message = "Upload successful", path = savePath });
-            });
+            }).DisableAntiforgery();
         }
     }
 }

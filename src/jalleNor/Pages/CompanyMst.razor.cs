@@ -349,7 +349,7 @@ namespace jalleNor.Pages
                     paging.PageStatus = AEDVStatus.View;
                 }
                 StateHasChanged();
-                if (isAdd)
+                if (isAdd && bindRow.ID > 0)
                 {
                     // A newly added company with no rows in M_YEAR stores its ID as CMP_ID and
                     // sends the browser to year setup. The second argument to NavigateTo forces a

@@ -138,15 +138,14 @@ namespace valbemexBlazor.Controls
         protected override void BuildInput(RenderTreeBuilder builder, string style)
         {
             OpenInput(builder, "select", "form-select", style);
-            builder.OpenElement(10, "option");
-            builder.AddAttribute(11, "value", "");
+            builder.AddAttribute(10, "value", Value?.ToString());
+            builder.OpenElement(11, "option");
+            builder.AddAttribute(12, "value", "");
             builder.CloseElement();
             foreach (var item in DataSource ?? new())
             {
-                string? value = Field(item, FieldValue)?.ToString();
-                builder.OpenElement(12, "option");
-                builder.AddAttribute(13, "value", value);
-                builder.AddAttribute(14, "selected", value == Value?.ToString());
+                builder.OpenElement(13, "option");
+                builder.AddAttribute(14, "value", Field(item, FieldValue)?.ToString());
                 builder.AddContent(15, Field(item, FieldText)?.ToString());
                 builder.CloseElement();
             }
