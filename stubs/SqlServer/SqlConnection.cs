@@ -10,7 +10,7 @@ namespace Microsoft.Data.SqlClient
     {
         private readonly string _folder;
 
-        public SqlConnection(string connectionString) : base("Data Source=:memory:")
+        public SqlConnection(string connectionString) : base("Data Source=:memory:;Pooling=False")
         {
             _folder = new SqliteConnectionStringBuilder(connectionString).DataSource;
         }
