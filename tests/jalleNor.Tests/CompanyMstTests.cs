@@ -17,6 +17,7 @@ namespace jalleNor.Tests
 
         private void SeedCompanies()
             => Db.Execute("INSERT INTO M_COMPANY (CMP_NAME, CITY, PHONE_1, USE_LANGUAGE) VALUES ('Zeta', 'Surat', '1', 'hi-IN'), ('Alpha', 'Pune', '2', 'en-IN'), ('Mid', 'Goa', '3', 'en-IN');" +
+                          "UPDATE M_COMPANY SET CMP_CODE = 'MD' WHERE CMP_NAME = 'Mid';" +
                           "INSERT INTO M_YEAR (CMP_ID, YEAR_NAME) VALUES (1, '2026')");
 
         private static string? Value(IRenderedComponent<CompanyMst> page, string id) => page.Find("#" + id).GetAttribute("value");
@@ -86,6 +87,7 @@ namespace jalleNor.Tests
 
             Click(page, "Cancel");
             Assert.True(page.Find("#txtCMP_NAME").HasAttribute("disabled"));
+            Assert.Equal("Mid", Value(page, "txtCMP_NAME"));
         }
 
         [Fact]
@@ -97,13 +99,18 @@ namespace jalleNor.Tests
             try
             {
                 Click(page, "Edit");
+                page.Find("#txtCITY").Change("Discarded City");
+                Click(page, "Cancel");
+                Assert.Equal(("Goa", "MD"), (Value(page, "txtCITY"), Value(page, "txtCMP_CODE")));
+
+                Click(page, "Edit");
                 page.Find("#txtCITY").Change("Vadodara");
                 page.Find("#cmbUSE_LANGUAGE").Change("gu-IN");
                 Assert.Equal("gu-IN", CultureInfo.DefaultThreadCurrentUICulture?.Name);
                 Click(page, "Save");
 
                 Assert.Equal("Vadodara", Db.Scalar("SELECT CITY FROM M_COMPANY WHERE ID = 3"));
-                Assert.Equal("gu-IN", Db.Scalar("SELECT USE_LANGUAGE FROM M_COMPANY WHERE ID = 3"));
+                Assert.Equal(("gu-IN", "MD"), (Db.Scalar("SELECT USE_LANGUAGE FROM M_COMPANY WHERE ID = 3"), Db.Scalar("SELECT CMP_CODE FROM M_COMPANY WHERE ID = 3")));
                 Assert.True(page.Find("#txtCMP_NAME").HasAttribute("disabled"));
                 Assert.Contains("Company Edit Successfully...", ToastText());
             }

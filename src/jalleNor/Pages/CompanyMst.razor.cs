@@ -407,7 +407,7 @@ namespace jalleNor.Pages
                 // a third element would index -1.
                 id = dataItems[aPage[0]-1];
             }
-            string txt = $@"SELECT M.ID, M.CMP_NAME, M.ADDR1, M.ADDR2, M.CITY, M.[STATE], M.COUNTRY, M.PINCODE,  M.GSTNO, M.CSTNO, M.PANNO, M.TANNO, M.PHONE_1, M.PHONE_2, M.FAX_NO, M.EMAIL_ADDR,  M.JURISDICTION, M.USE_LANGUAGE, M.CMP_LOGO, M.PARENT_ID "
+            string txt = $@"SELECT M.ID, M.CMP_NAME, M.CMP_CODE, M.ADDR1, M.ADDR2, M.CITY, M.[STATE], M.COUNTRY, M.PINCODE,  M.GSTNO, M.CSTNO, M.PANNO, M.TANNO, M.PHONE_1, M.PHONE_2, M.FAX_NO, M.EMAIL_ADDR,  M.JURISDICTION, M.USE_LANGUAGE, M.CMP_LOGO, M.PARENT_ID "
                 + " FROM @MAIN.M_COMPANY M " +
                 $" WHERE M.ID = {id} "
                + " ORDER BY M.CMP_NAME";
