@@ -58,7 +58,7 @@ namespace jalleNor.Tests
 
             page.Find("tbody button[title=Delete]").Click();
             Assert.True(page.Find("#txt_Name").HasAttribute("disabled"));
-            Assert.Contains("AskDelete", page.Find(".modal-footer").TextContent);
+            Assert.Contains("Are you sure you want to delete entry ?", page.Find(".modal-footer").TextContent);
             page.Find("#btnSave").Click();
             Assert.Empty(Names(page));
             Assert.Equal(0L, Db.Scalar("SELECT COUNT(1) FROM M_COUNTRY"));
