@@ -27,22 +27,17 @@ namespace jalleNor.Tests
             Execute(schema);
         }
 
-        public void Execute(string sql)
-        {
-            using var cnn = new SqliteConnection($"Data Source={Path.Combine(Folder, "jalle.db")};Pooling=False");
-            cnn.Open();
-            using var cmd = cnn.CreateCommand();
-            cmd.CommandText = sql;
-            cmd.ExecuteNonQuery();
-        }
+        public void Execute(string sql) => Run(sql, cmd => cmd.ExecuteNonQuery());
 
-        public object? Scalar(string sql)
+        public object? Scalar(string sql) => Run(sql, cmd => cmd.ExecuteScalar());
+
+        private T Run<T>(string sql, Func<SqliteCommand, T> run)
         {
             using var cnn = new SqliteConnection($"Data Source={Path.Combine(Folder, "jalle.db")};Pooling=False");
             cnn.Open();
             using var cmd = cnn.CreateCommand();
             cmd.CommandText = sql;
-            return cmd.ExecuteScalar();
+            return run(cmd);
         }
 
         public SqlDataAccess DataAccess() => new(ConnectionString, "jalle", null);
