@@ -81,8 +81,8 @@ namespace jalleNor.Model
                 "SELECT * FROM @MAIN.M_APP_SETTINGS WHERE MENU_ID = @MenuID" + (string.IsNullOrEmpty(NAME) ? "" : " AND NAME = @NAME") + " ORDER BY NAME",
                 new { MenuID, NAME });
 
-        public async Task<List<int>> GetIDList(string table, string sortFiled, string sqlWhere = "", string idField = "ID")
-            => await _db.GetDataAsync<int>($"SELECT {idField} FROM {table}{Where(sqlWhere)} ORDER BY {sortFiled}");
+        public Task<List<int>> GetIDList(string table, string sortFiled, string sqlWhere = "", string idField = "ID")
+            => _db.GetDataAsync<int>($"SELECT {idField} FROM {table}{Where(sqlWhere)} ORDER BY {sortFiled}");
 
         public Task<List<M_MENU>> GetMenuList(IJSRuntime js) => _db.GetDataAsync<M_MENU>("SELECT ID, MENU_NAME FROM @MAIN.M_MENU ORDER BY ID");
 
