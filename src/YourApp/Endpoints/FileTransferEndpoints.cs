@@ -1,6 +1,8 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.IO;
 
@@ -10,10 +12,14 @@ namespace YourApp.Endpoints
     {
         public static void MapFileTransferEndpoints(this IEndpointRouteBuilder app)
         {
+            // Files are read and written only inside the FileFolder setting; a file or folder named
+            // in a request is taken relative to it.
+            var baseFolder = Path.GetFullPath(app.ServiceProvider.GetRequiredService<IConfiguration>()["FileFolder"] + Path.DirectorySeparatorChar);
+
             // File Download Endpoint
             app.MapGet("/download", async (HttpContext http) =>
             {
-                var filePath = http.Request.Query["file"].ToString();
+                var filePath = InFolder(baseFolder, http.Request.Query["file"].ToString());
 
                 if (string.IsNullOrWhiteSpace(filePath) || !File.Exists(filePath))
                 {
@@ -43,7 +49,12 @@ namespace YourApp.Endpoints
                 if (string.IsNullOrWhiteSpace(folderPath))
                 {
                     // fallback default folder
-                    folderPath = @"D:\Uploads";
+                    folderPath = baseFolder;
+                }
+                folderPath = InFolder(baseFolder, folderPath);
+                if (folderPath == null)
+                {
+                    return Results.BadRequest("Folder outside the upload folder.");
                 }
 
                 Directory.CreateDirectory(folderPath); // ensure folder exists
@@ -55,6 +66,15 @@ namespace YourApp.Endpoints
 
                 return Results.Ok(new { message = "Upload successful", path = savePath });
             }).DisableAntiforgery();
+        }
+
+        /// <summary>
+        /// The full path of path taken relative to baseFolder, or null when it leads outside it.
+        /// </summary>
+        private static string? InFolder(string baseFolder, string path)
+        {
+            var fullPath = Path.GetFullPath(Path.Combine(baseFolder, path));
+            return fullPath.StartsWith(baseFolder, StringComparison.Ordinal) ? fullPath : null;
         }
     }
 }
