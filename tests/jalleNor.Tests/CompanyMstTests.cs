@@ -3,6 +3,9 @@ using Bunit;
 using jalleNor.Pages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
+using valbemexBlazor;
+using valbemexBlazor.Controls;
 
 namespace jalleNor.Tests
 {
@@ -113,6 +116,51 @@ namespace jalleNor.Tests
                 Assert.Equal(("gu-IN", "MD"), (Db.Scalar("SELECT USE_LANGUAGE FROM M_COMPANY WHERE ID = 3"), Db.Scalar("SELECT CMP_CODE FROM M_COMPANY WHERE ID = 3")));
                 Assert.True(page.Find("#txtCMP_NAME").HasAttribute("disabled"));
                 Assert.Contains("Company Edit Successfully...", ToastText());
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null;
+                (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (culture, uiCulture);
+            }
+        }
+
+        /// <summary>
+        /// The page's database, with each query answering later, as a database server does.
+        /// </summary>
+        private class LaterDB : ISqlDB
+        {
+            private readonly SqlDB _db = new();
+            public string MainDB => _db.MainDB;
+            public Task SetJS(IJSRuntime js) => _db.SetJS(js);
+            public async Task<List<T>> GetDataAsync<T>(string sql, object? param = null)
+            {
+                await Task.Yield();
+                return await _db.GetDataAsync<T>(sql, param);
+            }
+            public Task<T> ExecScalerAsync<T>(string sql, object? param = null) => _db.ExecScalerAsync<T>(sql, param);
+            public T ExecScaler<T>(string sql) => _db.ExecScaler<T>(sql);
+            public Task UpdateAutoAsync<T>(string table, AEDVStatus status, T row, T oldRow) => _db.UpdateAutoAsync(table, status, row, oldRow);
+            public T CopyClass<T>(T row) where T : new() => _db.CopyClass(row);
+            public void CopyClassValue<T>(T target, T source) => _db.CopyClassValue(target, source);
+        }
+
+        [Fact]
+        public void Opens_and_cancels_to_the_stored_company_when_queries_answer_later()
+        {
+            SeedCompanies();
+            Services.AddScoped<ISqlDB, LaterDB>();
+            var page = Open();
+            var (culture, uiCulture) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
+            try
+            {
+                page.WaitForAssertion(() => Assert.Equal(("Mid", "en-IN"), (Value(page, "txtCMP_NAME"), Value(page, "cmbUSE_LANGUAGE"))));
+                Assert.Equal(new[] { "", "Alpha", "Mid", "Zeta" }, page.FindAll("#cmbCompList option").Select(o => o.TextContent));
+
+                Click(page, "Edit");
+                page.Find("#cmbUSE_LANGUAGE").Change("gu-IN");
+                Click(page, "Cancel");
+                Assert.Equal("en-IN", CultureInfo.DefaultThreadCurrentUICulture?.Name);
+                page.WaitForAssertion(() => Assert.Equal("en-IN", Value(page, "cmbUSE_LANGUAGE")));
             }
             finally
             {

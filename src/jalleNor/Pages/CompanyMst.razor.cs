@@ -210,7 +210,7 @@ namespace jalleNor.Pages
             paging.PageName = "companymst";
             base.OnInitialized();
         }
-        private async void ListData()
+        private async Task ListData()
         {
             // The ID list is fetched only while empty. After that, SaveClick keeps it up to date.
             if (dataItems.Count < 1)
@@ -233,7 +233,7 @@ namespace jalleNor.Pages
                 // first render, when JS interop is available.
                 await _db.SetJS(_js);
                 await _dbCom.SetJS(_js);
-                ListData();
+                await ListData();
                 columns.AddRange(new DGColumn[] {
                     new DGColumn { Name = "CMP_NAME", Width = "400px", Caption = localizer["Company"], SortDirection = SortDirection.asc },
                     new DGColumn { Name = "CITY", Width = "200px", Caption = localizer["City"] },
@@ -295,7 +295,8 @@ namespace jalleNor.Pages
         }
         private async void SearchClick()
         {
-            // The search grid is filled once per page instance. Later clicks reuse the same list.
+            // The search grid is filled on the first click, and SaveClick reloads it. Later clicks
+            // reuse the same list.
             if (dataViews.Count < 1)
             {
                 dataViews=await _dbCom.GetCompanyList(_js);
@@ -346,6 +347,10 @@ namespace jalleNor.Pages
                     {
                         dataItems = await _dbCom.GetIDList("@MAIN.M_COMPANY", "ID", "", "ID");
                     }
+                    // The group list and the search grid are reloaded too, so they show the saved
+                    // company.
+                    companyList = await _dbCom.GetCompanyList(_js);
+                    dataViews = await _dbCom.GetCompanyList(_js);
                     paging.PageStatus = AEDVStatus.View;
                 }
                 StateHasChanged();
@@ -370,8 +375,9 @@ namespace jalleNor.Pages
 
         private void CancelClick()
         {   
-            // Cancel resets the culture to the language of the row now bound to the form, or en-IN
-            // when it has none. This applies whether or not the combo was changed.
+            // Cancel puts the loaded row back into the form and resets the culture to its language,
+            // or en-IN when it has none. This applies whether or not the combo was changed.
+            _db.CopyClassValue<M_COMPANY>(bindRow, currRow);
             LaungChange(bindRow.USE_LANGUAGE ?? "en-IN");
             paging.PageStatus = AEDVStatus.View;
             StateHasChanged();
