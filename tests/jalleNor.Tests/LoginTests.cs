@@ -93,7 +93,11 @@ namespace jalleNor.Tests
             var provider = new CustomAuthenticationStateProvider(storage);
             Assert.False((await provider.GetAuthenticationStateAsync()).User.Identity!.IsAuthenticated);
 
+            AuthenticationState? notified = null;
+            provider.AuthenticationStateChanged += task => notified = task.Result;
+
             await provider.UpdateAuthenticationState(new UserSession { UserName = "admin", Role = "Admin" });
+            Assert.True(notified!.User.Identity!.IsAuthenticated);
             Assert.True((await provider.GetAuthenticationStateAsync()).User.Identity!.IsAuthenticated);
             await provider.UpdateAuthenticationState(null!);
             Assert.False((await provider.GetAuthenticationStateAsync()).User.Identity!.IsAuthenticated);

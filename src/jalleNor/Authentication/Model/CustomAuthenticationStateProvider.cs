@@ -66,13 +66,13 @@ namespace jalleNor.Authentication.Model
             if (userSession != null)
             {
                 await _sessionStorage.SetAsync("UserSession", userSession);
-                // This identity has no authentication type, so IsAuthenticated is false until the
-                // state is rebuilt from storage.
+                // The same "CustomAuth" identity as GetAuthenticationStateAsync builds, so listeners
+                // see the user as authenticated at once.
                 claimsPrincipal = new ClaimsPrincipal(new ClaimsIdentity(
                 [
                     new Claim(ClaimTypes.Name, userSession.UserName ?? ""),
                     new Claim(ClaimTypes.Role, userSession.Role ?? "")
-                ]));
+                ], "CustomAuth"));
             }
             else
             {
