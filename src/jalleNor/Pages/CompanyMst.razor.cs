@@ -348,9 +348,8 @@ namespace jalleNor.Pages
                         dataItems = await _dbCom.GetIDList("@MAIN.M_COMPANY", "ID", "", "ID");
                     }
                     // The group list and the search grid are reloaded too, so they show the saved
-                    // company.
-                    companyList = await _dbCom.GetCompanyList(_js);
-                    dataViews = await _dbCom.GetCompanyList(_js);
+                    // company. Both only read the list, so one query serves them.
+                    companyList = dataViews = await _dbCom.GetCompanyList(_js);
                     paging.PageStatus = AEDVStatus.View;
                 }
                 StateHasChanged();
