@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Lifetime;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
@@ -26,6 +25,3 @@ namespace __Blazor.jalleNor.Pages.CurrencyMst
         }
     }
 }
-
-// The framework no longer holds this namespace, which the using above names.
-namespace Microsoft.AspNetCore.Components.Lifetime { }
