@@ -244,8 +244,7 @@ namespace jalleNor.Pages
                     // The pager takes a 1-based position and the record ID. This opens the last ID
                     // in the list: for dataItems [3, 7, 9] it passes {3, 9}, and PageChange reads
                     // dataItems[3-1] to load ID 9.
-                    int[] p = new int[] { dataItems.Count, dataItems[dataItems.Count-1] };
-                    PageChange(p);
+                    PageChange(new int[] { dataItems.Count, dataItems[dataItems.Count-1] });
                 }
                 StateHasChanged();
             }
@@ -319,7 +318,7 @@ namespace jalleNor.Pages
                     string txt = $@"SELECT ID FROM @MAIN.M_COMPANY WHERE ID != {bindRow.ID} AND CMP_NAME = {bindRow.CMP_NAME.toSql("C", true)}";
                     if (await _db.ExecScalerAsync<int>(txt) > 0)
                     {
-                        error.Add("txtCMP_NAME", (string) localizer["{0} {1} already exist!", localizer["Company"], "'" + bindRow.CMP_NAME + "'"]);
+                        error.Add("txtCMP_NAME", localizer["{0} {1} already exist!", localizer["Company"], "'" + bindRow.CMP_NAME + "'"]);
                     }
                 }
                 // A company cannot be its own group parent, so a self-reference is reset to 0.
@@ -385,7 +384,7 @@ namespace jalleNor.Pages
         {
            
             // A click that carries no row does nothing.
-            if ((CompanyList)e.Row == null)
+            if (e.Row == null)
             {
                 return;
             }

@@ -56,9 +56,9 @@ namespace jalleNor.Pages
                 // SETUP DataGrid Column
                 columns.AddRange(new[]
                 {
-                    new DGColumn { Name = "COUNTRY_NAME", Caption = localizer["Name"]!, Width = "250px", CellAlignment = CellAlignment.Left },
-                    new DGColumn { Name = "CODE", Caption = localizer["Code"]!, Width = "80px", CellAlignment = CellAlignment.Left },
-                    new DGColumn { Name = "IS_ACTIVE", Caption = localizer["Active"]!, Width = "70px", InputType= inputType.Checkbox, CellAlignment = CellAlignment.Center },
+                    new DGColumn { Name = "COUNTRY_NAME", Caption = localizer["Name"], Width = "250px", CellAlignment = CellAlignment.Left },
+                    new DGColumn { Name = "CODE", Caption = localizer["Code"], Width = "80px", CellAlignment = CellAlignment.Left },
+                    new DGColumn { Name = "IS_ACTIVE", Caption = localizer["Active"], Width = "70px", InputType= inputType.Checkbox, CellAlignment = CellAlignment.Center },
                 });
 
                 loading = false;
@@ -95,7 +95,7 @@ namespace jalleNor.Pages
             EntryStatus = AEDVStatus.Deleting;
             // Deleting uses the grid row itself, not a copy, because every field is disabled while
             // deleting.
-            editRow = (M_COUNTRY)e.Row!;
+            editRow = (M_COUNTRY)e.Row;
         }
 
         private void PageChange(int[] aPage)

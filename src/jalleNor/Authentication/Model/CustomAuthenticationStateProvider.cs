@@ -48,9 +48,8 @@ namespace jalleNor.Authentication.Model
 
                 return await Task.FromResult(new AuthenticationState(claimsPrincipal));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
                 return await Task.FromResult(new AuthenticationState(_anonymous));
             }
         }
