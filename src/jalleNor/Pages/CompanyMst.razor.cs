@@ -253,20 +253,20 @@ namespace jalleNor.Pages
         {
             // Picking a language switches the interface culture at once, before the record is
             // saved.
-            LaungChange(bindRow.USE_LANGUAGE);
+            LanguageChange(bindRow.USE_LANGUAGE);
         }
-        private void LaungChange(string cLung)
+        private void LanguageChange(string cLang)
         {
             try
             {
                 // A null code, or one shorter than 4 characters, falls back to en-IN. An unknown
                 // code of 4 or more characters makes CultureInfo throw, and the catch shows that
                 // as a toast.
-                if (cLung == null || cLung.Length<4)
+                if (cLang == null || cLang.Length<4)
                 {
-                    cLung = "en-IN";
+                    cLang = "en-IN";
                 }
-                CultureInfo cu=new CultureInfo(cLung);
+                CultureInfo cu=new CultureInfo(cLang);
                 Thread.CurrentThread.CurrentCulture = cu;
                 Thread.CurrentThread.CurrentUICulture = cu;
                 // Besides the current thread, the process-wide defaults are set, so threads
@@ -376,7 +376,7 @@ namespace jalleNor.Pages
             // Cancel puts the loaded row back into the form and resets the culture to its language,
             // or en-IN when it has none. This applies whether or not the combo was changed.
             _db.CopyClassValue<M_COMPANY>(bindRow, currRow);
-            LaungChange(bindRow.USE_LANGUAGE ?? "en-IN");
+            LanguageChange(bindRow.USE_LANGUAGE ?? "en-IN");
             paging.PageStatus = AEDVStatus.View;
             StateHasChanged();
         }
